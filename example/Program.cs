@@ -112,8 +112,9 @@ public static class Program
 			if (words.Length != 2 || !keys.ContainsKey(words[1]))
 				return false;
 
+			// pressed for one frame, then released for one
 			Input.keysDown.Add(keys[words[1]]);
-			Run(FrameTime);
+			Run(2 * FrameTime);
 			return true;
 		case "hold":
 			if (words.Length != 3 || !arrows.ContainsKey(words[1]) || !TryParse(words[2], out seconds))
