@@ -297,7 +297,7 @@ public class FieldController : MonoBehaviour
 		{
 			normal = { textColor = HighScoreColor},
 			font = MainFont,
-			fontSize = RowsCount,
+			fontSize = 20,
 			alignment = TextAnchor.MiddleCenter
 		};
 		
@@ -313,7 +313,7 @@ public class FieldController : MonoBehaviour
 		{
 			normal = { textColor = HighScoreColor},
 			font = MainFont,
-			fontSize = RowsCount,
+			fontSize = 20,
 			alignment = TextAnchor.MiddleCenter
 		};
 	}
@@ -363,7 +363,7 @@ public class FieldController : MonoBehaviour
 		var infoSpaceWidth = Screen.width *  (1 - MinInfoWidth);
 		var controlSpaceHeight = Screen.height * (1 - MinControlHeight);
 		
-		var gameFieldProportionXY = (float)ColumnsCount / (float)RowsCount;
+		var gameFieldProportionXY = (float)ColumnsCount / RowsCount;
 		
 		var infoSpaceProportionXY = infoSpaceWidth / controlSpaceHeight;
 		
@@ -630,10 +630,9 @@ public class FieldController : MonoBehaviour
 	
 	private void RaiseEvent(Action @event)
 	{
-		var rowDestroyedCopy = @event;
-		if (rowDestroyedCopy != null)
+		if (@event != null)
 		{
-			rowDestroyedCopy();
+			@event();
 		}
 	}
 }
