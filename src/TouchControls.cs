@@ -121,46 +121,46 @@ public class TouchControls : MonoBehaviour {
     public void DoGuiUpdate(float blockWidth, float controlsWidth, float controlsHeight, float infoWidth, float infoHeight, bool isMusicOn)
     {
 		float moveButtonWidth = Screen.width * 0.3f;
-		float moveButtonVerticalCenter = moveButtonWidth/2;
-        float buttonHorizontalCenter = controlsHeight / 2;
+		float moveButtonHorizontalCenter = moveButtonWidth/2;
+        float buttonVerticalCenter = controlsHeight / 2;
 		float blockOffset = blockWidth/2;
 
         float fireButtonSize = blockWidth * 3;
         int controlsNormalizeHorizontal = 25;
         // horizontal distance from right edge
-        fireButton = new Rect(Screen.width - fireButtonSize - controlsNormalizeHorizontal, Screen.height - buttonHorizontalCenter - fireButtonSize / 2, fireButtonSize, fireButtonSize);
+        fireButton = new Rect(Screen.width - fireButtonSize - controlsNormalizeHorizontal, Screen.height - buttonVerticalCenter - fireButtonSize / 2, fireButtonSize, fireButtonSize);
         GUI.DrawTexture(fireButton, FireTexture);
 
-        DrawLeftButton(blockWidth, controlsHeight, moveButtonWidth, moveButtonVerticalCenter, buttonHorizontalCenter, blockOffset);
-        DrawRightButton(blockWidth, controlsHeight, moveButtonWidth, moveButtonVerticalCenter, buttonHorizontalCenter, blockOffset);
+        DrawLeftButton(blockWidth, controlsHeight, moveButtonWidth, moveButtonHorizontalCenter, buttonVerticalCenter, blockOffset);
+        DrawRightButton(blockWidth, controlsHeight, moveButtonWidth, moveButtonHorizontalCenter, buttonVerticalCenter, blockOffset);
 
 		// drawing music on off button
         float musicOnOffButtonSize = Mathf.Min(infoWidth, infoHeight*.1f);
-        float musicOnOffButtonRight = Screen.width - infoWidth/2 - musicOnOffButtonSize/2;
+        float musicOnOffButtonLeft = Screen.width - infoWidth/2 - musicOnOffButtonSize/2;
         float musicOnOffButtonTop = Screen.height -  controlsHeight - (musicOnOffButtonSize) - infoHeight * .1f;
-        musicOnOffButton = new Rect(musicOnOffButtonRight, musicOnOffButtonTop, musicOnOffButtonSize, musicOnOffButtonSize);
+        musicOnOffButton = new Rect(musicOnOffButtonLeft, musicOnOffButtonTop, musicOnOffButtonSize, musicOnOffButtonSize);
         GUI.DrawTexture(musicOnOffButton, isMusicOn ? MusicOnTexture : MusicOffTexture);
     }
 
-    private void DrawLeftButton(float blockWidth, float controlsHeight, float moveButtonWidth, float moveButtonVerticalCenter, float buttonHorizontalCenter, float blockOffset)
+    private void DrawLeftButton(float blockWidth, float controlsHeight, float moveButtonWidth, float moveButtonHorizontalCenter, float buttonVerticalCenter, float blockOffset)
     {
         leftButton = new Rect(0, Screen.height - controlsHeight, moveButtonWidth, controlsHeight);
         GUI.BeginGroup(leftButton);
 
-        GUI.DrawTexture(new Rect(moveButtonVerticalCenter - blockWidth, buttonHorizontalCenter - blockOffset, blockWidth, blockWidth), MoveTexture);
-        GUI.DrawTexture(new Rect(moveButtonVerticalCenter, buttonHorizontalCenter - blockOffset - blockWidth, blockWidth, blockWidth), MoveTexture);
-        GUI.DrawTexture(new Rect(moveButtonVerticalCenter, buttonHorizontalCenter + blockOffset, blockWidth, blockWidth), MoveTexture);
+        GUI.DrawTexture(new Rect(moveButtonHorizontalCenter - blockWidth, buttonVerticalCenter - blockOffset, blockWidth, blockWidth), MoveTexture);
+        GUI.DrawTexture(new Rect(moveButtonHorizontalCenter, buttonVerticalCenter - blockOffset - blockWidth, blockWidth, blockWidth), MoveTexture);
+        GUI.DrawTexture(new Rect(moveButtonHorizontalCenter, buttonVerticalCenter + blockOffset, blockWidth, blockWidth), MoveTexture);
 
         GUI.EndGroup();
     }
 
-    private void DrawRightButton(float blockWidth, float controlsHeight, float moveButtonWidth, float moveButtonVerticalCenter, float buttonHorizontalCenter, float blockOffset)
+    private void DrawRightButton(float blockWidth, float controlsHeight, float moveButtonWidth, float moveButtonHorizontalCenter, float buttonVerticalCenter, float blockOffset)
     {
         rightButton = new Rect(0 + moveButtonWidth, Screen.height - controlsHeight, moveButtonWidth, controlsHeight);
         GUI.BeginGroup(rightButton);
-        GUI.DrawTexture(new Rect(moveButtonVerticalCenter, buttonHorizontalCenter - blockOffset, blockWidth, blockWidth), MoveTexture);
-        GUI.DrawTexture(new Rect(moveButtonVerticalCenter - blockWidth, buttonHorizontalCenter - blockOffset - blockWidth, blockWidth, blockWidth), MoveTexture);
-        GUI.DrawTexture(new Rect(moveButtonVerticalCenter - blockWidth, buttonHorizontalCenter + blockOffset, blockWidth, blockWidth), MoveTexture);
+        GUI.DrawTexture(new Rect(moveButtonHorizontalCenter, buttonVerticalCenter - blockOffset, blockWidth, blockWidth), MoveTexture);
+        GUI.DrawTexture(new Rect(moveButtonHorizontalCenter - blockWidth, buttonVerticalCenter - blockOffset - blockWidth, blockWidth, blockWidth), MoveTexture);
+        GUI.DrawTexture(new Rect(moveButtonHorizontalCenter - blockWidth, buttonVerticalCenter + blockOffset, blockWidth, blockWidth), MoveTexture);
         GUI.EndGroup();
     }
 
