@@ -309,7 +309,7 @@ public class GameController : MonoBehaviour
 		var pictureString = "&picture=" + WWW.EscapeURL("http://images.example/icon_512.png");
 		var nameString = "&name=" + WWW.EscapeURL("Bricks Avalanche");
 		var captionString = "&caption=" + WWW.EscapeURL("New achievement in the game:");
-		var descriptionstring = "&description=" + WWW.EscapeURL(
+		var descriptionString = "&description=" + WWW.EscapeURL(
 			"Score: " + this.Score + " " +
 			"Speed: " + this.Speed + " " + 
 			"Try to beat me!");
@@ -321,7 +321,7 @@ public class GameController : MonoBehaviour
 			+ pictureString
 			+ nameString
 			+ captionString
-			+ descriptionstring
+			+ descriptionString
 			+ redirectUriString);
 
 		Application.OpenURL(resultString);
