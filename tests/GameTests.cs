@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of shared/JOBS.md, through the scene that the start builds
-public class JobTests : SceneTest
+// One test for each thing the game does, through the scene that the start builds
+public class GameTests : SceneTest
 {
 	[Fact]
 	public void StartScreenShowsTheEmptyFieldTitleInfoAndControls()
